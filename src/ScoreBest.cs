@@ -19,8 +19,6 @@ public class ScoreBest : MonoBehaviour
 
     public void ScoreBestCheck() 
     {
-        GetComponent<Text>().text = "HIGHSCORE " + pointBest;
-
         if (Score.point > pointBest) 
         {
             PlayerPrefs.SetInt("ScoreBest", Score.GetComponent<Score>().point);
@@ -28,6 +26,8 @@ public class ScoreBest : MonoBehaviour
 
             GooglePlayServices.ScoreBestTooLeaderboard();
         }
+
+        GetComponent<Text>().text = "HIGHSCORE " + pointBest;
 
         // Checked after the update, so this is true when the round set or tied the best, including
         // 0 against 0.
