@@ -171,6 +171,7 @@ public class Ball : MonoBehaviour
                 live = true;
                 startTap = false;
                 ScoreBest.ScoreBestCheck();
+                Score.point = 0;
 
                 deadMeter += 1;
                 deadCollect += 1;
