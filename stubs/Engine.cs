@@ -244,7 +244,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale) => Console.WriteLine("sound: " + clip.name + " " + volumeScale.ToString(CultureInfo.InvariantCulture));
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
 
     public struct Touch
     {
