@@ -86,9 +86,13 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>A script's method by name, private ones too, as the engine finds its messages.</summary>
+        internal static MethodInfo Method(object target, string methodName) =>
+            target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
         internal static void Send(Component c, string methodName, object value)
         {
-            MethodInfo m = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo m = Method(c, methodName);
             m?.Invoke(c, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
         }
     }
@@ -141,8 +145,7 @@ namespace UnityEngine
 
         public void StartCoroutine(string methodName)
         {
-            MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            Engine.Run((IEnumerator)m.Invoke(this, null));
+            Engine.Run((IEnumerator)Engine.Method(this, methodName).Invoke(this, null));
         }
     }
 
