@@ -38,13 +38,18 @@ public class GameTests : IDisposable
         scene.Tap(360, 384);
     }
 
+    void ArmedWallHit()
+    {
+        scene.Stay();
+        scene.Hit(scene.Wall.gameObject, new Vector2(0, 4));
+    }
+
     void Round(int points)
     {
         TapBelow();
         for (int n = 0; n < points; n++)
         {
-            scene.Stay();
-            scene.Hit(scene.Wall.gameObject, new Vector2(0, 4));
+            ArmedWallHit();
             scene.Frames(1);
         }
         scene.Hit(scene.Board, new Vector2(0, -4));
@@ -147,12 +152,10 @@ public class GameTests : IDisposable
 
         for (int n = 1; n < 49; n++)
         {
-            scene.Stay();
-            scene.Hit(scene.Wall.gameObject, new Vector2(0, 4));
+            ArmedWallHit();
         }
         Assert.True(scene.Wall.GetComponent<Rigidbody2D>().freezeRotation);
-        scene.Stay();
-        scene.Hit(scene.Wall.gameObject, new Vector2(0, 4));
+        ArmedWallHit();
         Assert.Equal("50", ScoreLabel);
         Assert.False(scene.Wall.GetComponent<Rigidbody2D>().freezeRotation);
     }
@@ -163,8 +166,7 @@ public class GameTests : IDisposable
     {
         scene.Frames(15);
         TapBelow();
-        scene.Stay();
-        scene.Hit(scene.Wall.gameObject, new Vector2(0, 4));
+        ArmedWallHit();
         scene.Frames(10);
         scene.Hit(scene.Board, new Vector2(0, -4));
         scene.Frames(1);
@@ -212,8 +214,7 @@ public class GameTests : IDisposable
         TapBelow();
         for (int n = 0; n < 9; n++)
         {
-            scene.Stay();
-            scene.Hit(scene.Wall.gameObject, new Vector2(0, 4));
+            ArmedWallHit();
             scene.Frames(1);
         }
         // The shift is applied from the frame after the target is reached.
