@@ -23,7 +23,7 @@ public class Score : MonoBehaviour
     public void ScorePlus()
     {
         point = point + i;
-        text.text = LastScore + string.Empty + point;
+        text.text = LastScore + point;
         i = 0;
 
         Wall.k += 0.01f;
@@ -43,12 +43,12 @@ public class Score : MonoBehaviour
         if (LastScore == string.Empty)
         {
             LastScore = "LASTSCORE ";
-            text.text = LastScore + string.Empty + point;
+            text.text = LastScore + point;
         }
         else
         {
             LastScore = string.Empty;
-            text.text = LastScore + string.Empty + point;
+            text.text = LastScore + point;
         }
     }
 }

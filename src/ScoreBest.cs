@@ -21,7 +21,7 @@ public class ScoreBest : MonoBehaviour
     {
         if (Score.point > pointBest) 
         {
-            PlayerPrefs.SetInt("ScoreBest", Score.GetComponent<Score>().point);
+            PlayerPrefs.SetInt("ScoreBest", Score.point);
             pointBest = PlayerPrefs.GetInt("ScoreBest");
 
             GooglePlayServices.ScoreBestTooLeaderboard();
