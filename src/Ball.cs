@@ -164,7 +164,7 @@ public class Ball : MonoBehaviour
             {
                 touchMeter = 0;
 
-                PlaceExplosionTrue.gameObject.SetActive(false);
+                PlaceExplosionTrue.SetActive(false);
 
                 Transform.position = new Vector2(posX, posY); // Начальная позиция
                 Score.ScoreString();

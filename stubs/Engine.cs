@@ -111,7 +111,6 @@ namespace UnityEngine
         }
 
         public bool activeSelf { get; private set; } = true;
-        public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
 
         public void SetActive(bool value) => activeSelf = value;
